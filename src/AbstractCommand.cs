@@ -83,7 +83,7 @@ public abstract class AbstractCommand : ICommand, ICleanup {
 			coroutineHelperGo.name = "_AbstractCommandCoroutineHelper";
 			// Created lazily on first use and kept across scene loads, so coroutines started here
 			// survive scene changes.
-			_coroutineHelper = (MonoBehaviour) coroutineHelperGo.AddComponent(typeof(MonoBehaviour));
+			_coroutineHelper = (MonoBehaviour) coroutineHelperGo.AddComponent(typeof(WBMonoBehaviour));
 			UnityEngine.Object.DontDestroyOnLoad(coroutineHelperGo);
 		}
 

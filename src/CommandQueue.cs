@@ -57,8 +57,8 @@ public class CommandQueue {
 		if(continuous && _started && !_executing) {
 			//if not the last command, move the index forward
 			if(_currentCommandIndex < _queue.Count-1) {
-				// Once the last command has finished, the index still points at it, so a newly
-				// added command needs the index moved onto it first.
+				// After a failed last command the index still points at it, so a newly added
+				// command needs the index moved onto it first.
 				_currentCommandIndex++;
 			}
 
@@ -158,6 +158,9 @@ public class CommandQueue {
 
 		//check if it's the last command, call event
 		if(_currentCommandIndex == _queue.Count-1) {
+			//move past it, so a restart or a new command does not run it again
+			_currentCommandIndex++;
+
 			//call callback event
 			if(resultCallback != null) {
 				// The queue result is raised only after the last command succeeds. A Stop made

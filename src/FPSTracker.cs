@@ -106,14 +106,14 @@ public class FPSTracker : MonoBehaviourSingleton<FPSTracker> {
 	private void Update() {
 		//update vals
 		totalFrames++;
-		// Dividing by deltaTime scales the value with timeScale; at timeScale 0.5 and 60 real
-		// frames a second, the reading is about 30.
-		totalAccumulatedFPS += Time.timeScale/Time.deltaTime;
-		rawFps = Time.timeScale/Time.deltaTime;
+		// Real frame time, unscaled, so a pause (timeScale 0) neither divides zero by zero nor
+		// holds the window open.
+		totalAccumulatedFPS += 1f/Time.unscaledDeltaTime;
+		rawFps = 1f/Time.unscaledDeltaTime;
 
 		//update interval counters
-		_intervalTimeLeft -= Time.deltaTime;
-		_intervalAccumulatedFPS += Time.timeScale/Time.deltaTime;
+		_intervalTimeLeft -= Time.unscaledDeltaTime;
+		_intervalAccumulatedFPS += 1f/Time.unscaledDeltaTime;
 		_intervalFrames++;
 
 		//check if it's time to calculate new fps & update ui label

@@ -121,6 +121,9 @@ public class InputManager : MonoBehaviourSingleton<InputManager>, ICleanup {
 
 	//mapping vars method
 	public void MapInput(string inputMethodId, string inputId, string actionId) {
+		//check init
+		_CheckInit();
+
 		InputMethodMapping mapping = _GetInputMethodMappingById(inputMethodId);
 
 		//if exists
@@ -135,6 +138,9 @@ public class InputManager : MonoBehaviourSingleton<InputManager>, ICleanup {
 	
 	/* MAP INPUT */
 	public void MapInput(AbstractInputMethod inputMethod, string inputId, string actionId) {
+		//check init
+		_CheckInit();
+
 		if(inputMethod != null) {
 			InputMethodMapping mapping = _GetInputMethodMappingByInputMethod(inputMethod);
 
@@ -153,6 +159,9 @@ public class InputManager : MonoBehaviourSingleton<InputManager>, ICleanup {
 	
 	/* UNMAP INPUT */
 	public void UnMapInput(string inputMethodId, string inputId, string actionId) {
+		//check init
+		_CheckInit();
+
 		InputMethodMapping mapping = _GetInputMethodMappingById(inputMethodId);
 
 		//if exists
@@ -167,6 +176,9 @@ public class InputManager : MonoBehaviourSingleton<InputManager>, ICleanup {
 	
 	/* ADD INPUT MAPPING FILTER */
 	public void AddInputMappingFilter(AbstractInputMappingFilter filter) {
+		//check init
+		_CheckInit();
+
 		_inputMappingFilters.Add(filter);
 	}
 	
@@ -285,18 +297,19 @@ public class InputManager : MonoBehaviourSingleton<InputManager>, ICleanup {
 				foreach(InputMapping m in ii.mapping[inputId]) {
 					//default to provide
 					string localizedActionId = m.actionId;
+					float localizedValue = value;
 					
 					//loop through all the input mapping filters
 					foreach(AbstractInputMappingFilter f in _inputMappingFilters) {
 						// Filters run in the order they were added, each getting the previous
-						// one's output; the value carries into later mappings for the same input.
-						f.Filter(inputMethod, controllerId, localizedActionId, value, out localizedActionId, out value);
+						// one's output; each mapping starts again from the raw value.
+						f.Filter(inputMethod, controllerId, localizedActionId, localizedValue, out localizedActionId, out localizedValue);
 					}
 					
-					_OnAction(localizedActionId, value);
+					_OnAction(localizedActionId, localizedValue);
 					// Each action fires twice, once plain and once with the controller id
 					// appended; with a null controller id the second call repeats the plain id.
-					_OnAction(localizedActionId + controllerId, value);
+					_OnAction(localizedActionId + controllerId, localizedValue);
 				}
 			}
 		}

@@ -34,8 +34,8 @@ public class MonoBehaviourSingleton<T> : WBMonoBehaviour where T : WBMonoBehavio
 
 	/* PROTECTED */
 	protected void _RemoveInstance() {
-		//destroy gameobject
-		UnityEngine.Object.Destroy(_instance);
+		//destroy gameobject if this class built it, else only the component
+		UnityEngine.Object.Destroy(_instantiated ? _instance.gameObject : _instance);
 
 		//unset instance
 		_instance = null;
@@ -68,11 +68,13 @@ public class MonoBehaviourSingleton<T> : WBMonoBehaviour where T : WBMonoBehavio
 			}
 		}
 
-		// In the editor outside Play mode the instance is destroyed and null comes back, so no
-		// object is left in the scene.
+		// In the editor outside Play mode a GameObject built here is destroyed at once (edit mode
+		// allows no other form) and null comes back, so no object is left in the scene.
 		if(Application.isEditor && !Application.isPlaying)
 		{
-			Destroy(_instance);
+			if(_instantiated) {
+				DestroyImmediate(_instance.gameObject);
+			}
 			_instance = null;
 		}
 

@@ -22,7 +22,9 @@ namespace UnityEngine {
 
 		/* RUN FRAME */
 		public static void RunFrame(float deltaTime) {
-			Time.deltaTime = deltaTime;
+			//the frame's real time; scripts see it scaled by timeScale
+			Time.unscaledDeltaTime = deltaTime;
+			Time.deltaTime = deltaTime * Time.timeScale;
 
 			//start what was added since the last frame
 			MonoBehaviour[] starting = _unstarted.ToArray();
@@ -96,6 +98,11 @@ namespace UnityEngine {
 			}
 		}
 
+		/* DESTROY IMMEDIATE: the editor's form; here the same as Destroy */
+		public static void DestroyImmediate(Object obj) {
+			Destroy(obj);
+		}
+
 		/* FIND OBJECT OF TYPE */
 		public static Object FindObjectOfType(Type type) {
 			foreach(MonoBehaviour b in Engine._behaviours) {
@@ -125,6 +132,12 @@ namespace UnityEngine {
 		}
 
 		public Component AddComponent(Type componentType) {
+			//as in Unity, the bare base class is refused
+			if(componentType == typeof(MonoBehaviour)) {
+				Debug.LogError("AddComponent of the bare MonoBehaviour is refused; add a subclass of it.");
+				return null;
+			}
+
 			Component component = (Component) Activator.CreateInstance(componentType);
 			component.gameObject = this;
 			_components.Add(component);
@@ -200,6 +213,7 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 	}
 

@@ -117,5 +117,9 @@ public class CommandQueueTests {
 		queue.Stop();
 		queue.AddCommand(new LogCommand(_log, "c"));
 		Assert.Equal(new[] { "a", "b" }, _log);
+
+		//a restart runs what is new, not the finished last command again
+		queue.Start();
+		Assert.Equal(new[] { "a", "b", "c" }, _log);
 	}
 }

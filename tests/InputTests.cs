@@ -24,6 +24,16 @@ public class TestInputMethod : AbstractInputMethod {
 	}
 }
 
+/// <summary>
+/// A game's own mapping filter: halves every value.
+/// </summary>
+public class HalvingInputMappingFilter : AbstractInputMappingFilter {
+	public override void Filter(AbstractInputMethod inputMethod, string controllerIdIn, string actionIdIn, float valueIn, out string actionId, out float value) {
+		actionId = actionIdIn;
+		value = valueIn / 2;
+	}
+}
+
 public class InputTests {
 	private List<string> _heard = new List<string>();
 
@@ -125,6 +135,8 @@ public class InputTests {
 		string ps4Id = InControl.InputManager.Devices.IndexOf(ps4).ToString();
 		string otherId = InControl.InputManager.Devices.IndexOf(other).ToString();
 		InputManager.instance.action += _OnAction;
+		InputManager manager = new GameObject().AddComponent<InputManager>();
+		manager.action += _OnAction;
 		try {
 			LanguageManager.instance.currentLanguage = "jp";
 			pad.Send("Cross", ps4Id, 1f);
@@ -140,7 +152,16 @@ public class InputTests {
 			LanguageManager.instance.currentLanguage = "en";
 			pad.Send("Cross", ps4Id, 1f);
 			Assert.Equal(new[] { "CONTINUE=1", "CONTINUE" + otherId + "=1", "CONTINUE=1", "CONTINUE99=1", "CONTINUE=1", "CONTINUE=1", "CONTINUE=1", "CONTINUE" + ps4Id + "=1" }, _heard);
+
+			//a filter added before the manager starts changes each mapping's value once, and raw input stays raw
+			_heard.Clear();
+			manager.AddInputMappingFilter(new HalvingInputMappingFilter());
+			manager.AddInputMethod(pad, new List<InputMapping> { new InputMapping("Cross", "JUMP"), new InputMapping("Cross", "FIRE") });
+			manager.rawInput += _OnRawInput;
+			pad.Send("Cross", null, 1f);
+			Assert.Equal(new[] { "CONTINUE=1", "CONTINUE=1", "JUMP=0.5", "JUMP=0.5", "FIRE=0.5", "FIRE=0.5", "raw J3Pad/Cross=1" }, _heard);
 		} finally {
+			UnityEngine.Object.Destroy(manager.gameObject);
 			LanguageManager.instance.currentLanguage = "en";
 			InControl.InputManager.Devices.Remove(ps4);
 			InControl.InputManager.Devices.Remove(other);

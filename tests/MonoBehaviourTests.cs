@@ -35,6 +35,8 @@ public class MonoBehaviourTests {
 			Assert.Equal(3u, tracker.totalFrames);
 			Assert.Equal(20f, tracker.totalAccumulatedFPS);
 
+			//a pause still counts real time
+			Time.timeScale = 0f;
 			tracker.showFpsCounter = true;
 			Console.SetOut(screen);
 			Engine.RunFrame(0.5f);
@@ -44,6 +46,7 @@ public class MonoBehaviourTests {
 			Assert.Equal(0u, tracker.totalFrames);
 			Assert.Equal(0f, tracker.totalAccumulatedFPS);
 		} finally {
+			Time.timeScale = 1f;
 			Console.SetOut(output);
 			tracker.showFpsCounter = false;
 			tracker.fpsUpdated -= updates.Add;
