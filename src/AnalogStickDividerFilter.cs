@@ -148,8 +148,8 @@ public class InputIdPair {
 	public string horizontalInputId;
 	public string verticalInputId;
 
-	public InputIdPair(string horizontalInputIdIn, string verticalInputIdBIn) {
+	public InputIdPair(string horizontalInputIdIn, string verticalInputIdIn) {
 		horizontalInputId = horizontalInputIdIn;
-		verticalInputId = verticalInputIdBIn;
+		verticalInputId = verticalInputIdIn;
 	}
 }
