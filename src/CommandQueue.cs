@@ -147,14 +147,14 @@ public class CommandQueue {
 		//set executing
 		_executing = false;
 
-		//get next command
-		ICommand nextCommand = _queue[_currentCommandIndex].command;
+		//get current command
+		ICommand currentCommand = _queue[_currentCommandIndex].command;
 
 		//Destory command
-		nextCommand.Cleanup();
+		currentCommand.Cleanup();
 
 		//remove event listeners
-		_RemoveEventListeners(nextCommand);
+		_RemoveEventListeners(currentCommand);
 
 		//check if it's the last command, call event
 		if(_currentCommandIndex == _queue.Count-1) {
@@ -182,14 +182,14 @@ public class CommandQueue {
 		//set executing
 		_executing = false;
 
-		//get next command
-		ICommand nextCommand = _queue[_currentCommandIndex].command;
+		//get current command
+		ICommand currentCommand = _queue[_currentCommandIndex].command;
 
 		//Destory command
-		nextCommand.Cleanup();
+		currentCommand.Cleanup();
 
 		//remove event listeners
-		_RemoveEventListeners(nextCommand);
+		_RemoveEventListeners(currentCommand);
 
 		//call error callback event
 		if(errorCallback != null) {
