@@ -166,7 +166,7 @@ public class CommandQueue {
 				// The queue result is raised only after the last command succeeds. A Stop made
 				// while a command runs does not block its callback from advancing the index, but
 				// _NextCommand then declines to start the next one.
-				resultCallback("Success");
+				resultCallback(AbstractCommand.SUCCESS);
 			}
 		}
 		//continue to next one
