@@ -48,26 +48,26 @@ public class InputTests {
 	[Fact]
 	public void AxesArePolledEachFrameAndMappedToActions() {
 		AxesInputMethod axes = new GameObject().AddComponent<AxesInputMethod>();
-		axes.id = "J1Axes";
-		axes.RegisterAxis("J1X");
-		axes.RegisterAxis("J1Y", true);
-		axes.RegisterAxis("J1Always", false, false);
-		InputManager.instance.AddInputMethod(axes, new List<InputMapping> { new InputMapping("J1X", "MOVE_X") });
-		InputManager.instance.MapInput("J1Axes", "J1Y", "MOVE_Y");
+		axes.id = "PolledAxes";
+		axes.RegisterAxis("PolledX");
+		axes.RegisterAxis("PolledY", true);
+		axes.RegisterAxis("PolledAlways", false, false);
+		InputManager.instance.AddInputMethod(axes, new List<InputMapping> { new InputMapping("PolledX", "MOVE_X") });
+		InputManager.instance.MapInput("PolledAxes", "PolledY", "MOVE_Y");
 		InputManager.instance.action += _OnAction;
 		InputManager.instance.rawInput += _OnRawInput;
 		try {
-			Input.SetAxis("J1X", 0.5f);
-			Input.SetAxis("J1Y", 0.25f);
+			Input.SetAxis("PolledX", 0.5f);
+			Input.SetAxis("PolledY", 0.25f);
 			Engine.RunFrame(0.1f);
-			Assert.Equal(new[] { "MOVE_X=0.5", "MOVE_X=0.5", "raw J1Axes/J1X=0.5", "MOVE_Y=-0.25", "MOVE_Y=-0.25", "raw J1Axes/J1Y=-0.25", "raw J1Axes/J1Always=0" }, _heard);
+			Assert.Equal(new[] { "MOVE_X=0.5", "MOVE_X=0.5", "raw PolledAxes/PolledX=0.5", "MOVE_Y=-0.25", "MOVE_Y=-0.25", "raw PolledAxes/PolledY=-0.25", "raw PolledAxes/PolledAlways=0" }, _heard);
 
 			//unchanged axes stay quiet, an unmapped input still comes raw
 			_heard.Clear();
-			InputManager.instance.UnMapInput("J1Axes", "J1X", "MOVE_X");
-			Input.SetAxis("J1X", 1f);
+			InputManager.instance.UnMapInput("PolledAxes", "PolledX", "MOVE_X");
+			Input.SetAxis("PolledX", 1f);
 			Engine.RunFrame(0.1f);
-			Assert.Equal(new[] { "raw J1Axes/J1X=1", "raw J1Axes/J1Always=0" }, _heard);
+			Assert.Equal(new[] { "raw PolledAxes/PolledX=1", "raw PolledAxes/PolledAlways=0" }, _heard);
 		} finally {
 			InputManager.instance.action -= _OnAction;
 			InputManager.instance.rawInput -= _OnRawInput;
@@ -78,35 +78,35 @@ public class InputTests {
 	[Fact]
 	public void RepeatedAndUnknownInputMethodsAreReported() {
 		AxesInputMethod axes = new GameObject().AddComponent<AxesInputMethod>();
-		TestInputMethod pad = TestInputMethod.Create("J1Pad");
+		TestInputMethod pad = TestInputMethod.Create("ReportedPad");
 		StringWriter log = new StringWriter();
 		TextWriter error = Console.Error;
 		Console.SetError(log);
 		try {
-			axes.RegisterAxis("J1Twice");
-			axes.RegisterAxis("J1Twice");
+			axes.RegisterAxis("ReportedTwice");
+			axes.RegisterAxis("ReportedTwice");
 			InputManager.instance.AddInputMethod(pad);
 			InputManager.instance.AddInputMethod(pad);
-			InputManager.instance.MapInput("J1Nobody", "A", "B");
-			InputManager.instance.MapInput(TestInputMethod.Create("J1NotAdded"), "A", "B");
+			InputManager.instance.MapInput("Nobody", "A", "B");
+			InputManager.instance.MapInput(TestInputMethod.Create("NotAdded"), "A", "B");
 			InputManager.instance.MapInput((AbstractInputMethod) null, "A", "B");
-			InputManager.instance.UnMapInput("J1Nobody", "A", "B");
+			InputManager.instance.UnMapInput("Nobody", "A", "B");
 		} finally {
 			Console.SetError(error);
 			UnityEngine.Object.Destroy(axes.gameObject);
 		}
 
-		Assert.Equal(new[] { "Axis [J1Twice] already registered!", "InputMethod [J1Pad] already added!", "Unknown InputMethod with ID [J1Nobody]!", "Unknown InputMethod with ID [J1NotAdded]!", "NULL InputMethod passed!", "Unknown InputMethod with ID [J1Nobody]!" }, log.ToString().TrimEnd().Split(Environment.NewLine));
+		Assert.Equal(new[] { "Axis [ReportedTwice] already registered!", "InputMethod [ReportedPad] already added!", "Unknown InputMethod with ID [Nobody]!", "Unknown InputMethod with ID [NotAdded]!", "NULL InputMethod passed!", "Unknown InputMethod with ID [Nobody]!" }, log.ToString().TrimEnd().Split(Environment.NewLine));
 	}
 
 	[Fact]
 	public void StickDividerLetsOnlyTheDominantAxisPastTheDeadzone() {
-		TestInputMethod stick = TestInputMethod.Create("J2Stick");
+		TestInputMethod stick = TestInputMethod.Create("DividedStick");
 		AnalogStickDividerFilter filter = new GameObject().AddComponent<AnalogStickDividerFilter>();
 		filter.inputIdPairs = new InputIdPair[] { new InputIdPair("H", "V") };
 		filter.baseInputMethod = stick;
 		filter.input += (method, inputId, controllerId, value) => _heard.Add(inputId + controllerId + "=" + value);
-		Assert.Equal("AnalogStickDividerFilter : J2Stick", filter.id);
+		Assert.Equal("AnalogStickDividerFilter : DividedStick", filter.id);
 
 		//inside the deadzone both axes read 0
 		stick.Send("H", "0", 0.5f);
@@ -125,7 +125,7 @@ public class InputTests {
 
 	[Fact]
 	public void JapanesePS4PadSwapsContinueAndBack() {
-		TestInputMethod pad = TestInputMethod.Create("J3Pad");
+		TestInputMethod pad = TestInputMethod.Create("JapanesePad");
 		InputManager.instance.AddInputMethod(pad, new List<InputMapping> { new InputMapping("Cross", "CONTINUE"), new InputMapping("Circle", "BACK"), new InputMapping("Square", "MENU") });
 		InputManager.instance.AddInputMappingFilter(new JapanesePS4InputMappingFilter());
 		InControl.InputDevice ps4 = new InControl.InputDevice("PlayStation 4 Controller");
@@ -159,7 +159,7 @@ public class InputTests {
 			manager.AddInputMethod(pad, new List<InputMapping> { new InputMapping("Cross", "JUMP"), new InputMapping("Cross", "FIRE") });
 			manager.rawInput += _OnRawInput;
 			pad.Send("Cross", null, 1f);
-			Assert.Equal(new[] { "CONTINUE=1", "CONTINUE=1", "JUMP=0.5", "JUMP=0.5", "FIRE=0.5", "FIRE=0.5", "raw J3Pad/Cross=1" }, _heard);
+			Assert.Equal(new[] { "CONTINUE=1", "CONTINUE=1", "JUMP=0.5", "JUMP=0.5", "FIRE=0.5", "FIRE=0.5", "raw JapanesePad/Cross=1" }, _heard);
 		} finally {
 			UnityEngine.Object.Destroy(manager.gameObject);
 			LanguageManager.instance.currentLanguage = "en";
@@ -180,8 +180,8 @@ public class InputTests {
 		} finally {
 			SteamManager.Initialized = false;
 		}
-		TestInputMethod pad = TestInputMethod.Create("J4Pad");
-		TestInputMethod sharedPad = TestInputMethod.Create("J4SharedPad");
+		TestInputMethod pad = TestInputMethod.Create("OverlayPad");
+		TestInputMethod sharedPad = TestInputMethod.Create("SharedPad");
 		manager.AddInputMethod(pad, new List<InputMapping> { new InputMapping("A", "JUMP") });
 		InputManager.instance.AddInputMethod(sharedPad, new List<InputMapping> { new InputMapping("A", "SHARED") });
 		manager.action += _OnAction;
@@ -196,16 +196,16 @@ public class InputTests {
 			_heard.Clear();
 			Callback<GameOverlayActivated_t>.Dispatch(new GameOverlayActivated_t { m_bActive = 0 });
 			pad.Send("A", null, 1f);
-			Assert.Equal(new[] { "JUMP=1", "JUMP=1", "raw J4Pad/A=1" }, _heard);
+			Assert.Equal(new[] { "JUMP=1", "JUMP=1", "raw OverlayPad/A=1" }, _heard);
 
 			//after Cleanup the overlay no longer reaches the manager
 			_heard.Clear();
 			manager.Cleanup();
-			TestInputMethod laterPad = TestInputMethod.Create("J4LaterPad");
+			TestInputMethod laterPad = TestInputMethod.Create("LaterPad");
 			manager.AddInputMethod(laterPad, new List<InputMapping> { new InputMapping("A", "JUMP") });
 			Callback<GameOverlayActivated_t>.Dispatch(new GameOverlayActivated_t { m_bActive = 1 });
 			laterPad.Send("A", null, 1f);
-			Assert.Equal(new[] { "JUMP=1", "JUMP=1", "raw J4LaterPad/A=1" }, _heard);
+			Assert.Equal(new[] { "JUMP=1", "JUMP=1", "raw LaterPad/A=1" }, _heard);
 		} finally {
 			InputManager.instance.action -= _OnAction;
 			UnityEngine.Object.Destroy(manager.gameObject);
@@ -218,7 +218,7 @@ public class InputTests {
 		InputActionLayer bottom = layers.GetExistingInputLayer(0);
 		InputActionLayer first = layers.GetNewInputLayer(5);
 		InputActionLayer second = layers.GetNewInputLayer(5);
-		TestInputMethod pad = TestInputMethod.Create("J5Pad");
+		TestInputMethod pad = TestInputMethod.Create("LayeredPad");
 		InputManager.instance.AddInputMethod(pad, new List<InputMapping> { new InputMapping("A", "FIRE") });
 		Action<string, float> onBottom = (actionId, value) => _heard.Add("bottom " + actionId);
 		bottom.action += onBottom;
